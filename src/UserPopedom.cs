@@ -202,7 +202,7 @@ namespace ERP.Win.PopedomManage
                 Hashtable tableGrid = new Hashtable();
                 tableGrid.Add("Guid", e.Node.Name.ToString());
                 // FacadeInit can return null. The "as" cast then leaves dsGrid null, and the
-                // Tables check below throws.
+                // module is shown with no rights.
                 object objGrid = FacadeInit("DsGrid", tableGrid);
                 dsGrid = objGrid as DataSet;
 
@@ -214,7 +214,7 @@ namespace ERP.Win.PopedomManage
                 object objRightOrGroupValue = FacadeInit("DsGetRightCount", tableRightOrGroupValue);//获取数据集
                 dsRightOrGroupValue = objRightOrGroupValue as DataSet;
                 /////循环加载Grid数据
-                if (dsGrid.Tables != null)
+                if (dsGrid != null && dsGrid.Tables.Count > 0)
                 {
                     if (dsGrid.Tables[0].Rows.Count > 0)
                     {
@@ -225,7 +225,7 @@ namespace ERP.Win.PopedomManage
                 }
 
 
-                if (dsRightOrGroupValue.Tables != null)
+                if (dsRightOrGroupValue != null && dsRightOrGroupValue.Tables.Count > 0)
                 {
                     if (dsRightOrGroupValue.Tables[0].Rows.Count > 0)
                     {
@@ -257,25 +257,25 @@ namespace ERP.Win.PopedomManage
                     RightInfoCount3 = strCol3.Length;
                 }
                 int RightValueCount;
-                RightValueCount = strValue1.Split(separate).Length;
+                RightValueCount = strValue1.Length > 0 ? strValue1.Split(separate).Length : 0;
                 // Stored values can be shorter than the list of right names. Each missing position
-                // is padded with ",0" so every right has a value and the split lists stay aligned.
-                // Example: three names and a stored "1" become "1,0,0".
+                // is padded with "0" so every right has a value and the split lists stay aligned.
+                // Example: three names and a stored "1" become "1,0,0", and an empty value "0,0,0".
                 while (RightInfoCount1 - RightValueCount > 0)
                 {
-                    strValue1 = strValue1 + ",0";
+                    strValue1 = strValue1 + (RightValueCount > 0 ? ",0" : "0");
                     RightValueCount = RightValueCount + 1;
                 }
-                RightValueCount = strValue2.Split(separate).Length;
+                RightValueCount = strValue2.Length > 0 ? strValue2.Split(separate).Length : 0;
                 while (RightInfoCount2 - RightValueCount > 0)
                 {
-                    strValue2 = strValue2 + ",0";
+                    strValue2 = strValue2 + (RightValueCount > 0 ? ",0" : "0");
                     RightValueCount = RightValueCount + 1;
                 }
-                RightValueCount = strValue3.Split(separate).Length;
+                RightValueCount = strValue3.Length > 0 ? strValue3.Split(separate).Length : 0;
                 while (RightInfoCount3 - RightValueCount > 0)
                 {
-                    strValue3 = strValue3 + ",0";
+                    strValue3 = strValue3 + (RightValueCount > 0 ? ",0" : "0");
                     RightValueCount = RightValueCount + 1;
                 }
                 string strInfo = string.Empty;
@@ -312,8 +312,9 @@ namespace ERP.Win.PopedomManage
                 {
                     if (str1[i - 1].Length > 0)
                     {
-                        // When nothing is stored for this operator or group, only the names are
-                        // filled in. Their checkboxes keep the 0 written in the loop above.
+                        // When the first value is empty, only the names are filled in. Their
+                        // checkboxes keep the 0 written in the loop above. Nothing stored is padded
+                        // to zeros above, so it takes the first branch.
                         if (str2[0].Length > 0)
                         {
                             if (str1[i - 1].Length > 0 && str2[i - 1].Length > 0)
@@ -389,14 +390,16 @@ namespace ERP.Win.PopedomManage
                 Hashtable tableNext = new Hashtable();
                 tableNext.Add("Guid", arrGuid);
                 object objNext = FacadeInit("DsNextPopedom", tableNext);
-                // If the child request returns nothing, the method returns before EndUpdate and
-                // before the cursor is reset.
+                // If the child request returns nothing, the cursor is reset and EndUpdate is
+                // called before the method returns.
                 if (objNext != null && objNext != DBNull.Value)///判断返回数据集是否为空值或者空对象
                 {
                     dsNextPopedom = objNext as DataSet;
                 }
                 else
                 {
+                    Cursor.Current = Cursors.Default;
+                    this.tvSecond.EndUpdate();
                     return;
                 }
                 ////赋值二级树菜单[二代数据]
@@ -423,6 +426,8 @@ namespace ERP.Win.PopedomManage
             }
             catch (Exception ex)
             {
+                Cursor.Current = Cursors.Default;
+                this.tvSecond.EndUpdate();
                 MessageBox.Show("加载树型控件出错！" + ex.Message, "系统信息", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
@@ -482,6 +487,10 @@ namespace ERP.Win.PopedomManage
             if (objNextPopedom != null && objNextPopedom != DBNull.Value)///判断返回数据集是否为空值或者空对象
             {
                 dsNextPopedom = objNextPopedom as DataSet;
+            }
+            else
+            {
+                return;
             }
             ///判断数据集是否为空
             if (dsNextPopedom.Tables != null)///判断数据集是否为空

@@ -5,10 +5,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using ERP.Server.PopedomManage;
 using ERP.Win.PopedomManage;
+using Ixtarix.RCP.NET;
 using Xunit;
 
 namespace ERP.Tests
@@ -25,13 +27,14 @@ namespace ERP.Tests
 
         private readonly string data = Path.GetTempFileName();
         private readonly string url;
+        private readonly FacadeHost host;
         private UserPopedom form;
 
         public UserPopedomTests()
         {
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(UserPopedomTests).Assembly.Location), "Popedom.xml"), data, true);
             url = "tcp://localhost:" + port + "/Popedom" + (++served);
-            Program.Serve(new Uri(url), data);
+            host = Program.Serve(new Uri(url), data);
         }
 
         public void Dispose()
@@ -87,8 +90,18 @@ namespace ERP.Tests
             Assert.Equal(new[] { "查询", "审核" }, Names());
             Assert.Equal(new[] { 0, 0 }, Ticks());
 
+            // 第一组有名称而保存的值为空，其他组有保存的值
+            Select("采购管理", "供应商");
+            Assert.Equal(new[] { "查询", "新增", "审核" }, Names());
+            Assert.Equal(new[] { 0, 0, 1 }, Ticks());
+
             // 模块没有权限
             Select("系统管理", "用户管理", "操作员组");
+            Assert.Empty(Names());
+
+            // 窗体打开后服务停止：显示错误，模块显示为没有权限
+            RemotingServices.Disconnect(host);
+            Assert.False(string.IsNullOrEmpty(Dialog(() => Select("系统管理", "用户管理", "操作员"))));
             Assert.Empty(Names());
         }
 

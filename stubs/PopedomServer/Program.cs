@@ -22,9 +22,9 @@ namespace ERP.Server.PopedomManage
         }
 
         /// <summary>
-        /// 在 url 的本机端口上发布以 dataPath 为数据的 PopedomManage1；同一进程只注册一次通道
+        /// 在 url 的本机端口上发布以 dataPath 为数据的 PopedomManage1，返回发布的入口；同一进程只注册一次通道
         /// </summary>
-        public static void Serve(Uri url, string dataPath)
+        public static FacadeHost Serve(Uri url, string dataPath)
         {
             if (ChannelServices.GetChannel("tcp") == null)
             {
@@ -35,7 +35,9 @@ namespace ERP.Server.PopedomManage
             }
             Hashtable facades = new Hashtable();
             facades["PopedomManage1"] = new PopedomManage1(dataPath);
-            RemotingServices.Marshal(new FacadeHost(facades), url.AbsolutePath.Trim('/'));
+            FacadeHost host = new FacadeHost(facades);
+            RemotingServices.Marshal(host, url.AbsolutePath.Trim('/'));
+            return host;
         }
     }
 }
