@@ -361,8 +361,8 @@ namespace ERP.Win.PopedomManage
                     return;
                 }
 
-                // BeginUpdate suppresses repainting while the whole tree is rebuilt. It must be
-                // paired with the EndUpdate at the end of the block.
+                // BeginUpdate suppresses repainting while the whole tree is rebuilt. It is paired
+                // with the EndUpdate in the finally block, which runs on every way out.
                 Cursor.Current = Cursors.WaitCursor;
                 this.tvSecond.BeginUpdate();
                 this.tvSecond.Nodes.Clear();
@@ -390,16 +390,14 @@ namespace ERP.Win.PopedomManage
                 Hashtable tableNext = new Hashtable();
                 tableNext.Add("Guid", arrGuid);
                 object objNext = FacadeInit("DsNextPopedom", tableNext);
-                // If the child request returns nothing, the cursor is reset and EndUpdate is
-                // called before the method returns.
+                // If the child request returns nothing, the method returns. The finally block
+                // still resets the cursor and calls EndUpdate.
                 if (objNext != null && objNext != DBNull.Value)///判断返回数据集是否为空值或者空对象
                 {
                     dsNextPopedom = objNext as DataSet;
                 }
                 else
                 {
-                    Cursor.Current = Cursors.Default;
-                    this.tvSecond.EndUpdate();
                     return;
                 }
                 ////赋值二级树菜单[二代数据]
@@ -420,15 +418,16 @@ namespace ERP.Win.PopedomManage
                         }
                     }
                 }
-                Cursor.Current = Cursors.Default;
-                this.tvSecond.EndUpdate();
 
             }
             catch (Exception ex)
             {
+                MessageBox.Show("加载树型控件出错！" + ex.Message, "系统信息", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+            finally
+            {
                 Cursor.Current = Cursors.Default;
                 this.tvSecond.EndUpdate();
-                MessageBox.Show("加载树型控件出错！" + ex.Message, "系统信息", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
         /// <summary>
