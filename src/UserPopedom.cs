@@ -200,19 +200,17 @@ namespace ERP.Win.PopedomManage
                 gridList.Cols[1].TextAlign = TextAlignEnum.GeneralBottom;
                 ////加载grid权限名称
                 Hashtable tableGrid = new Hashtable();
-                tableGrid.Add("Guid", e.Node.Name.ToString());
+                tableGrid.Add("Guid", e.Node.Name);
                 // FacadeInit can return null. The "as" cast then leaves dsGrid null, and the
                 // module is shown with no rights.
-                object objGrid = FacadeInit("DsGrid", tableGrid);
-                dsGrid = objGrid as DataSet;
+                dsGrid = FacadeInit("DsGrid", tableGrid) as DataSet;
 
                 ////加载组/操作员权限
                 Hashtable tableRightOrGroupValue = new Hashtable();
                 tableRightOrGroupValue.Add("GroupOrRight", this.groupOrRight);
-                tableRightOrGroupValue.Add("RightModelGuid", e.Node.Name.ToString());
+                tableRightOrGroupValue.Add("RightModelGuid", e.Node.Name);
                 tableRightOrGroupValue.Add("OptOrGroupGuid", OperatorOrGroupGruid);
-                object objRightOrGroupValue = FacadeInit("DsGetRightCount", tableRightOrGroupValue);//获取数据集
-                dsRightOrGroupValue = objRightOrGroupValue as DataSet;
+                dsRightOrGroupValue = FacadeInit("DsGetRightCount", tableRightOrGroupValue) as DataSet;//获取数据集
                 /////循环加载Grid数据
                 if (dsGrid != null && dsGrid.Tables.Count > 0)
                 {
@@ -256,8 +254,7 @@ namespace ERP.Win.PopedomManage
                 {
                     RightInfoCount3 = strCol3.Length;
                 }
-                int RightValueCount;
-                RightValueCount = strValue1.Length > 0 ? strValue1.Split(separate).Length : 0;
+                int RightValueCount = strValue1.Length > 0 ? strValue1.Split(separate).Length : 0;
                 // Stored values can be shorter than the list of right names. Each missing position
                 // is padded with "0" so every right has a value and the split lists stay aligned.
                 // Example: three names and a stored "1" become "1,0,0", and an empty value "0,0,0".
@@ -319,7 +316,7 @@ namespace ERP.Win.PopedomManage
                         {
                             if (str1[i - 1].Length > 0 && str2[i - 1].Length > 0)
                             {
-                                this.gridList.Rows[i][0] = str1[i - 1].ToString();
+                                this.gridList.Rows[i][0] = str1[i - 1];
                                 // Stored values are "0" or "1" text. Convert.ToInt32 throws on any
                                 // other text, and that exception leaves this method.
                                 this.gridList.Rows[i][1] = Convert.ToInt32(str2[i - 1]);
@@ -330,7 +327,7 @@ namespace ERP.Win.PopedomManage
                             if (str1[i - 1].Length > 0)
                             {
 
-                                this.gridList.Rows[i][0] = str1[i - 1].ToString();
+                                this.gridList.Rows[i][0] = str1[i - 1];
                             }
                         }
                     }
@@ -385,7 +382,7 @@ namespace ERP.Win.PopedomManage
                 ///在界面端对下级控件进行加载，将一级菜单的ID集中起来，生成一组数组。
                 foreach (TreeNode node in this.tvSecond.Nodes)
                 {
-                    arrGuid.Add(node.Name.ToString());
+                    arrGuid.Add(node.Name);
                 }
                 Hashtable tableNext = new Hashtable();
                 tableNext.Add("Guid", arrGuid);
@@ -408,7 +405,7 @@ namespace ERP.Win.PopedomManage
                     {
                         foreach (DataRow row in dsNextPopedom.Tables[0].Rows)
                         {
-                            if (row["ParentGuid"].ToString() == node.Name.ToString())
+                            if (row["ParentGuid"].ToString() == node.Name)
                             {
                                 TreeNode childNode = new TreeNode();
                                 childNode.Text = row["Name"].ToString();
@@ -442,7 +439,7 @@ namespace ERP.Win.PopedomManage
                 DataSet dsNextPopedom = new DataSet();
                 Hashtable table = new Hashtable();
                 ArrayList arrGuid = new ArrayList();
-                arrGuid.Add(node.Name.ToString());
+                arrGuid.Add(node.Name);
                 table.Add("Guid", arrGuid);
                 object objResult = FacadeInit("DsNextPopedom", table);
 
@@ -480,7 +477,7 @@ namespace ERP.Win.PopedomManage
         {
             Hashtable tableNewNext = new Hashtable();
             ArrayList arrGuidNewNext = new ArrayList();
-            arrGuidNewNext.Add(node.Name.ToString());
+            arrGuidNewNext.Add(node.Name);
             tableNewNext.Add("Guid", arrGuidNewNext);
             object objNextPopedom = FacadeInit("DsNextPopedom", tableNewNext);///获取值
             if (objNextPopedom != null && objNextPopedom != DBNull.Value)///判断返回数据集是否为空值或者空对象
@@ -514,7 +511,7 @@ namespace ERP.Win.PopedomManage
                                 DataSet dsNoformUser = new DataSet();
                                 Hashtable tableNewSet = new Hashtable();
                                 ArrayList arrGuidNewSet = new ArrayList();
-                                arrGuidNewSet.Add(child1Node.Name.ToString());
+                                arrGuidNewSet.Add(child1Node.Name);
                                 tableNewSet.Add("Guid", arrGuidNewSet);
                                 object objSetPopedom = FacadeInit("DsNextPopedom", tableNewSet);///获取值
                                 if (objSetPopedom != null && objSetPopedom != DBNull.Value)///判断返回数据集是否为空值或者空对象
