@@ -29,7 +29,7 @@ namespace ERP.Win.PopedomManage
         private int RightInfoCount1 = 0;
         private int RightInfoCount2 = 0;
         private int RightInfoCount3 = 0;
-        private string rightModelGuid2 = "";//记录所选择的模块Guid
+        private string selectedRightModelGuid = "";//记录所选择的模块Guid
 
         private string operatorOrGroupGuid = string.Empty;
         public string OperatorOrGroupGruid
@@ -176,7 +176,7 @@ namespace ERP.Win.PopedomManage
             {
                 // The selected node's Name holds the module Guid. The save in MethodAccredit uses
                 // this value, so granting applies to whichever module was selected last.
-                rightModelGuid2 = e.Node.Name;
+                selectedRightModelGuid = e.Node.Name;
                 string strRightInfo1 = string.Empty;
                 string strRightInfo2 = string.Empty;
                 string strRightInfo3 = string.Empty;
@@ -508,7 +508,7 @@ namespace ERP.Win.PopedomManage
                                 TreeNode child1Node = node.Nodes.Add(row["Guid"].ToString(), row["Name"].ToString());
                                 child1Node.Name = row["Guid"].ToString();
                                 /////设置树的下一级
-                                DataSet dsNoformUser = new DataSet();
+                                DataSet dsSetPopedom = new DataSet();
                                 Hashtable tableNewSet = new Hashtable();
                                 ArrayList arrGuidNewSet = new ArrayList();
                                 arrGuidNewSet.Add(child1Node.Name);
@@ -516,13 +516,13 @@ namespace ERP.Win.PopedomManage
                                 object objSetPopedom = FacadeInit("DsNextPopedom", tableNewSet);///获取值
                                 if (objSetPopedom != null && objSetPopedom != DBNull.Value)///判断返回数据集是否为空值或者空对象
                                 {
-                                    dsNoformUser = objSetPopedom as DataSet;
+                                    dsSetPopedom = objSetPopedom as DataSet;
                                 }
                                 // Grandchildren from this lookahead are added by key and text
                                 // only. They are replaced when their own parent is expanded.
-                                if (dsNoformUser != null && dsNoformUser.Tables.Count > 0)
+                                if (dsSetPopedom != null && dsSetPopedom.Tables.Count > 0)
                                 {
-                                    foreach (DataRow rowsSet in dsNoformUser.Tables[0].Rows)
+                                    foreach (DataRow rowsSet in dsSetPopedom.Tables[0].Rows)
                                     {
                                         child1Node.Nodes.Add(rowsSet["Guid"].ToString(), rowsSet["Name"].ToString());///向树节点添加子节点[Guid,名称]
                                     }
@@ -540,24 +540,23 @@ namespace ERP.Win.PopedomManage
         {
             try
             {
-                string strTitle = string.Empty;
-                string strRightNotes = string.Empty;
+                string strRightOrGroupGuid = string.Empty;
 
                 ////判断是否已有权限设置
                 Hashtable tableGroupOrRight = new Hashtable();
                 tableGroupOrRight.Add("GroupOrRight", groupOrRight);
-                tableGroupOrRight.Add("RightModelGuid", rightModelGuid2);
+                tableGroupOrRight.Add("RightModelGuid", selectedRightModelGuid);
                 tableGroupOrRight.Add("OperatorOrGroupGUid", OperatorOrGroupGruid);
                 // The returned value, when present, is passed to the save call as the existing
                 // record key. An empty string is sent when the service returns nothing.
-                object objCount = FacadeInit("HasRightModelGuid", tableGroupOrRight);
-                if (objCount == null || objCount == DBNull.Value)
+                object objRightOrGroupGuid = FacadeInit("HasRightModelGuid", tableGroupOrRight);
+                if (objRightOrGroupGuid == null || objRightOrGroupGuid == DBNull.Value)
                 {
-                    strTitle = string.Empty;
+                    strRightOrGroupGuid = string.Empty;
                 }
                 else
                 {
-                    strTitle = objCount.ToString();
+                    strRightOrGroupGuid = objRightOrGroupGuid.ToString();
                 }
 
                 string strValue1 = string.Empty;
@@ -602,13 +601,13 @@ namespace ERP.Win.PopedomManage
                         strValue3 = strValue3 + "," + Convert.ToInt32(gridList.Rows[i][1]).ToString();
                     }
                 }
-                bool blError = false;
+                bool blSuccess = false;
 
                 /////批量设置权限
                 Hashtable tableRight = new Hashtable();
                 tableRight.Add("GroupOrRight", groupOrRight);
-                tableRight.Add("RightOrGroupGuid", strTitle);
-                tableRight.Add("RightModelGuid", rightModelGuid2);
+                tableRight.Add("RightOrGroupGuid", strRightOrGroupGuid);
+                tableRight.Add("RightModelGuid", selectedRightModelGuid);
                 tableRight.Add("OperatorOrGroupGuid", operatorOrGroupGuid);
                 tableRight.Add("RightValue1", strValue1);
                 tableRight.Add("RightValue2", strValue2);
@@ -618,13 +617,13 @@ namespace ERP.Win.PopedomManage
                 // or an error already shown by FacadeInit, produces no further message.
                 if (AdvanceAccredit == null || AdvanceAccredit == DBNull.Value)
                 {
-                    blError = false;
+                    blSuccess = false;
                 }
                 else
                 {
-                    blError = Convert.ToBoolean(AdvanceAccredit);
+                    blSuccess = Convert.ToBoolean(AdvanceAccredit);
                 }
-                if (blError == true)
+                if (blSuccess == true)
                 {
                     MessageBox.Show("授权成功！", "系统提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
